@@ -1,0 +1,193 @@
+using UnityEngine;
+using System.Collections;
+
+public class landSliding : MonoBehaviour {
+
+	public GameObject stones;
+	public GameObject stones1;
+	public GameObject stones2;
+	public GameObject stones3;
+
+	public GameObject[] stonesChild;
+	/// <summary>
+	/// Static, so every landSliding in the scene shares these position snapshots, and each
+	/// instance's Start replaces them.
+	/// </summary>
+	private static GameObject[] stonesChild1;
+	public GameObject[] stones1Child;
+	private static GameObject[] stonesChild2;
+	private static GameObject[] stonesChild3;
+	public GameObject[] stones2Child;
+	private static GameObject[] stonesChild4;
+	public GameObject[] stones4Child;
+
+
+
+	public bool shake_bool;
+
+	// Use this for initialization
+	void Start () {
+		// Each holder is an empty object that only keeps a copy of one stone's localPosition.
+		// Lengths match the public arrays so indices pair up in save and reset.
+		stonesChild1 = new GameObject[stonesChild.Length];
+		for (int i=0; i<stonesChild1.Length; i++) {
+			stonesChild1[i]=new GameObject();
+		}
+		stonesChild3 = new GameObject[stones2Child.Length];
+		for (int m=0; m<stonesChild3.Length; m++) {
+			stonesChild3[m]=new GameObject();
+		}
+		stonesChild2 = new GameObject[stones1Child.Length];
+		for (int j=0; j<stonesChild2.Length; j++) {
+			stonesChild2[j]=new GameObject();
+		}
+		stonesChild4 = new GameObject[stones4Child.Length];
+		for (int k=0; k<stonesChild4.Length; k++) {
+			stonesChild4[k]=new GameObject();
+		}
+
+		// Must run after the holders exist; it captures the starting layout that resetPositions
+		// restores.
+		saveStonePositions ();
+
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// shake_it clears the flag before its first yield, so one trigger starts exactly one
+		// shake.
+		if (shake_bool==true) {
+			StartCoroutine(shake_it ());
+		}
+	}
+
+	
+
+	void OnTriggerEnter(Collider other)
+	{
+
+		if (other.tag.Equals ("Player")) {
+						shake_bool = true;
+
+			// The tag must match as well as the level, so each trigger zone in a level drops only
+			// its own stone group.
+			if (PlayerPrefs.GetInt("LevelNum",0)==12) {
+				
+				if (this.gameObject.tag.Equals ("12")) {
+					
+					stones3.SetActive (true);
+					Invoke ("hideStoneLevel12", 10f);
+				}
+
+
+			}
+			if (PlayerPrefs.GetInt("LevelNum",0)==10 || PlayerPrefs.GetInt("LevelNum",0)==12) {
+				
+				if (this.gameObject.tag.Equals ("10&12")) {
+					
+						stones.SetActive (true);
+						Invoke ("hideStone", 10f);
+				}
+				
+				
+			} else if (PlayerPrefs.GetInt("LevelNum",0)==11 && this.gameObject.tag.Equals ("11")) {
+
+						stones1.SetActive (true);
+						Invoke ("hideStone11", 10f);
+			} else if (PlayerPrefs.GetInt("LevelNum",0)==11 && this.gameObject.tag.Equals ("11A")) {
+					stones2.SetActive (true);
+					print ("11A");
+					Invoke ("hideStone11A", 10f);
+			} else {
+				stones.SetActive (false);
+				stones1.SetActive (false);
+				stones2.SetActive (false);
+				
+			}
+
+		
+	
+
+		}
+		
+	}
+
+	IEnumerator shake_it(){
+		
+		shake_bool = false;
+		GameObject.Find ("Main Camera").GetComponent<cameraShake> ().enabled = true;
+		GameObject.Find ("Main Camera").GetComponent<cameraShake> ().Shake ();
+		// Vibration comes 2 seconds after the shake begins.
+		yield return new WaitForSeconds(2f);
+		Handheld.Vibrate();
+	}
+
+	/// <summary>
+	/// Pairings: stonesChild1 keeps stonesChild, stonesChild2 keeps stones1Child, stonesChild3
+	/// keeps stones2Child, stonesChild4 keeps stones4Child.
+	/// </summary>
+	void saveStonePositions(){
+		for (int i=0; i<stonesChild1.Length; i++) {
+			stonesChild1[i].gameObject.transform.localPosition=stonesChild[i].gameObject.transform.localPosition;
+		}
+		for (int i=0; i<stonesChild2.Length; i++) {
+			stonesChild2[i].gameObject.transform.localPosition=stones1Child[i].gameObject.transform.localPosition;
+		}
+		for (int i=0; i<stonesChild3.Length; i++) {
+			stonesChild3[i].gameObject.transform.localPosition=stones2Child[i].gameObject.transform.localPosition;
+		}
+		for (int i=0; i<stonesChild4.Length; i++) {
+			stonesChild4[i].gameObject.transform.localPosition=stones4Child[i].gameObject.transform.localPosition;
+		}
+
+	}
+	/// <summary>
+	/// Level 10 restores stonesChild, 12 also stones4Child, and 11 restores stonesChild and
+	/// stones2Child.
+	/// </summary>
+	public void resetPositions(){
+		if (PlayerPrefs.GetInt("LevelNum",0)==10 || PlayerPrefs.GetInt("LevelNum",0)==12) {
+			for (int i=0; i<stonesChild.Length; i++) {
+				stonesChild[i].gameObject.transform.localPosition=stonesChild1[i].gameObject.transform.localPosition;
+			}
+		}
+		if (PlayerPrefs.GetInt("LevelNum",0)==12) {
+			for (int i=0; i<stones4Child.Length; i++) {
+				stones4Child[i].gameObject.transform.localPosition=stonesChild4[i].gameObject.transform.localPosition;
+			}
+		}
+		if(PlayerPrefs.GetInt("LevelNum",0)==11 ){
+			for (int i=0; i<stonesChild.Length; i++) {
+				stonesChild[i].gameObject.transform.localPosition=stonesChild1[i].gameObject.transform.localPosition;
+			}
+			for (int i=0; i<stonesChild3.Length; i++) {
+				stones2Child[i].gameObject.transform.localPosition=stonesChild3[i].gameObject.transform.localPosition;
+			}
+		}
+	}
+	void hideStone(){
+
+		stones.SetActive (false);
+		resetPositions ();
+	}
+	void hideStoneLevel12(){
+		
+		stones3.SetActive (false);
+		resetPositions ();
+	}
+	void hideStone11A(){
+		resetPositions ();
+		stones2.SetActive (false);
+		
+	}
+	void hideStone11(){
+		resetPositions ();
+		stones.SetActive (false);
+		stones1.SetActive (false);
+	}
+	void hideStone12(){
+		resetPositions ();
+		stones.SetActive (false);
+		stones3.SetActive (false);
+	}
+}
