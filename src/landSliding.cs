@@ -10,15 +10,14 @@ public class landSliding : MonoBehaviour {
 
 	public GameObject[] stonesChild;
 	/// <summary>
-	/// Static, so every landSliding in the scene shares these position snapshots, and each
-	/// instance's Start replaces them.
+	/// Each landSliding keeps its own position snapshots, taken in its Start.
 	/// </summary>
-	private static GameObject[] stonesChild1;
+	private GameObject[] stonesChild1;
 	public GameObject[] stones1Child;
-	private static GameObject[] stonesChild2;
-	private static GameObject[] stonesChild3;
+	private GameObject[] stonesChild2;
+	private GameObject[] stonesChild3;
 	public GameObject[] stones2Child;
-	private static GameObject[] stonesChild4;
+	private GameObject[] stonesChild4;
 	public GameObject[] stones4Child;
 
 
@@ -142,7 +141,7 @@ public class landSliding : MonoBehaviour {
 
 	}
 	/// <summary>
-	/// Level 10 restores stonesChild, 12 also stones4Child, and 11 restores stonesChild and
+	/// Level 10 restores stonesChild, 12 also stones4Child, and 11 restores stones1Child and
 	/// stones2Child.
 	/// </summary>
 	public void resetPositions(){
@@ -157,8 +156,8 @@ public class landSliding : MonoBehaviour {
 			}
 		}
 		if(PlayerPrefs.GetInt("LevelNum",0)==11 ){
-			for (int i=0; i<stonesChild.Length; i++) {
-				stonesChild[i].gameObject.transform.localPosition=stonesChild1[i].gameObject.transform.localPosition;
+			for (int i=0; i<stones1Child.Length; i++) {
+				stones1Child[i].gameObject.transform.localPosition=stonesChild2[i].gameObject.transform.localPosition;
 			}
 			for (int i=0; i<stonesChild3.Length; i++) {
 				stones2Child[i].gameObject.transform.localPosition=stonesChild3[i].gameObject.transform.localPosition;
