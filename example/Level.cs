@@ -66,8 +66,9 @@ public class Level {
 
 	GameObject Group (string name) {
 		GameObject group = Watch (name, false);
-		groups[group] = Enumerable.Range (0, 2).Select (i => Watch (name + " stone" + i)).ToArray ();
+		groups[group] = new GameObject[2];
 		for (int i = 0; i < 2; i++) {
+			groups[group][i] = Watch (name + " stone" + i);
 			groups[group][i].transform.localPosition = new Vector3 (i + 1, 5, 0);
 		}
 		return group;
