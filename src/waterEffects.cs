@@ -69,8 +69,8 @@ public class waterEffects : MonoBehaviour {
 				CancelInvoke ("ShowSmoke");
 				tireParticle.SetActive(false);
 				if(mudOnOff==true){
-					mudTireParticle1.SetActive (true);
-					mudTireParticle2.SetActive (true);
+					mudTireParticle1.SetActive (false);
+					mudTireParticle2.SetActive (false);
 					mudParticle.SetActive (true);
 
 					mudSplashOnCamera.SetActive(true);
@@ -126,7 +126,7 @@ public class waterEffects : MonoBehaviour {
 	}
 	void OnTriggerExit(Collider other){
 		print (this.gameObject.tag + " OnTriggerExit ");
-		if (this.gameObject.tag.Equals ("MudWater")) {
+		if (this.gameObject.tag.Equals ("MudWater") && other.tag.Equals("Player")) {
 			mudParticle.SetActive (false);
 			if(smokeOnOff==true){
 				Invoke("ShowSmoke",5f);
@@ -137,7 +137,7 @@ public class waterEffects : MonoBehaviour {
 			mudTireParticle2.SetActive (false);
 				
 		}
-		if (this.gameObject.tag.Equals ("BlackWater")) {
+		if (this.gameObject.tag.Equals ("BlackWater") && other.tag.Equals("Player")) {
 			print("making it false");
 			waterParticle.SetActive (false);
 			if(smokeOnOff==true){

@@ -104,12 +104,13 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void MudSpraysAtOnceAndReenteringBeforeTheSmokeSkipsTheSplash () {
+	public void MudSpraysAfterASecondAndReenteringBeforeTheSmokeSkipsTheSplash () {
 		Level level = Start (10, 8);
 		waterEffects mud = level.mudWater;
 		level.Enter (mud);
-		Assert.True (mud.mudParticle.activeInHierarchy && mud.mudSplashOnCamera.activeInHierarchy && mud.mudTireParticle1.activeInHierarchy);
-		level.Run (1);
+		Assert.True (mud.mudParticle.activeInHierarchy && mud.mudSplashOnCamera.activeInHierarchy && !mud.mudTireParticle1.activeInHierarchy);
+		level.Run (1.1f);
+		Assert.True (mud.mudTireParticle1.activeInHierarchy);
 		level.Exit (mud);
 		level.Run (1);
 		level.Enter (mud);
