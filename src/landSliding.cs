@@ -12,12 +12,12 @@ public class landSliding : MonoBehaviour {
 	/// <summary>
 	/// Each landSliding keeps its own position snapshots, taken in its Start.
 	/// </summary>
-	private GameObject[] stonesChild1;
+	private GameObject[] stonesChildSaved;
 	public GameObject[] stones1Child;
-	private GameObject[] stonesChild2;
-	private GameObject[] stonesChild3;
+	private GameObject[] stones1ChildSaved;
+	private GameObject[] stones2ChildSaved;
 	public GameObject[] stones2Child;
-	private GameObject[] stonesChild4;
+	private GameObject[] stones4ChildSaved;
 	public GameObject[] stones4Child;
 
 
@@ -28,21 +28,21 @@ public class landSliding : MonoBehaviour {
 	void Start () {
 		// Each holder is an empty object that only keeps a copy of one stone's localPosition.
 		// Lengths match the public arrays so indices pair up in save and reset.
-		stonesChild1 = new GameObject[stonesChild.Length];
-		for (int i=0; i<stonesChild1.Length; i++) {
-			stonesChild1[i]=new GameObject();
+		stonesChildSaved = new GameObject[stonesChild.Length];
+		for (int i=0; i<stonesChildSaved.Length; i++) {
+			stonesChildSaved[i]=new GameObject();
 		}
-		stonesChild3 = new GameObject[stones2Child.Length];
-		for (int m=0; m<stonesChild3.Length; m++) {
-			stonesChild3[m]=new GameObject();
+		stones2ChildSaved = new GameObject[stones2Child.Length];
+		for (int m=0; m<stones2ChildSaved.Length; m++) {
+			stones2ChildSaved[m]=new GameObject();
 		}
-		stonesChild2 = new GameObject[stones1Child.Length];
-		for (int j=0; j<stonesChild2.Length; j++) {
-			stonesChild2[j]=new GameObject();
+		stones1ChildSaved = new GameObject[stones1Child.Length];
+		for (int j=0; j<stones1ChildSaved.Length; j++) {
+			stones1ChildSaved[j]=new GameObject();
 		}
-		stonesChild4 = new GameObject[stones4Child.Length];
-		for (int k=0; k<stonesChild4.Length; k++) {
-			stonesChild4[k]=new GameObject();
+		stones4ChildSaved = new GameObject[stones4Child.Length];
+		for (int k=0; k<stones4ChildSaved.Length; k++) {
+			stones4ChildSaved[k]=new GameObject();
 		}
 
 		// Must run after the holders exist; it captures the starting layout that resetPositions
@@ -121,22 +121,18 @@ public class landSliding : MonoBehaviour {
 		Handheld.Vibrate();
 	}
 
-	/// <summary>
-	/// Pairings: stonesChild1 keeps stonesChild, stonesChild2 keeps stones1Child, stonesChild3
-	/// keeps stones2Child, stonesChild4 keeps stones4Child.
-	/// </summary>
 	void saveStonePositions(){
-		for (int i=0; i<stonesChild1.Length; i++) {
-			stonesChild1[i].gameObject.transform.localPosition=stonesChild[i].gameObject.transform.localPosition;
+		for (int i=0; i<stonesChildSaved.Length; i++) {
+			stonesChildSaved[i].gameObject.transform.localPosition=stonesChild[i].gameObject.transform.localPosition;
 		}
-		for (int i=0; i<stonesChild2.Length; i++) {
-			stonesChild2[i].gameObject.transform.localPosition=stones1Child[i].gameObject.transform.localPosition;
+		for (int i=0; i<stones1ChildSaved.Length; i++) {
+			stones1ChildSaved[i].gameObject.transform.localPosition=stones1Child[i].gameObject.transform.localPosition;
 		}
-		for (int i=0; i<stonesChild3.Length; i++) {
-			stonesChild3[i].gameObject.transform.localPosition=stones2Child[i].gameObject.transform.localPosition;
+		for (int i=0; i<stones2ChildSaved.Length; i++) {
+			stones2ChildSaved[i].gameObject.transform.localPosition=stones2Child[i].gameObject.transform.localPosition;
 		}
-		for (int i=0; i<stonesChild4.Length; i++) {
-			stonesChild4[i].gameObject.transform.localPosition=stones4Child[i].gameObject.transform.localPosition;
+		for (int i=0; i<stones4ChildSaved.Length; i++) {
+			stones4ChildSaved[i].gameObject.transform.localPosition=stones4Child[i].gameObject.transform.localPosition;
 		}
 
 	}
@@ -147,20 +143,20 @@ public class landSliding : MonoBehaviour {
 	public void resetPositions(){
 		if (PlayerPrefs.GetInt("LevelNum",0)==10 || PlayerPrefs.GetInt("LevelNum",0)==12) {
 			for (int i=0; i<stonesChild.Length; i++) {
-				stonesChild[i].gameObject.transform.localPosition=stonesChild1[i].gameObject.transform.localPosition;
+				stonesChild[i].gameObject.transform.localPosition=stonesChildSaved[i].gameObject.transform.localPosition;
 			}
 		}
 		if (PlayerPrefs.GetInt("LevelNum",0)==12) {
 			for (int i=0; i<stones4Child.Length; i++) {
-				stones4Child[i].gameObject.transform.localPosition=stonesChild4[i].gameObject.transform.localPosition;
+				stones4Child[i].gameObject.transform.localPosition=stones4ChildSaved[i].gameObject.transform.localPosition;
 			}
 		}
 		if(PlayerPrefs.GetInt("LevelNum",0)==11 ){
 			for (int i=0; i<stones1Child.Length; i++) {
-				stones1Child[i].gameObject.transform.localPosition=stonesChild2[i].gameObject.transform.localPosition;
+				stones1Child[i].gameObject.transform.localPosition=stones1ChildSaved[i].gameObject.transform.localPosition;
 			}
-			for (int i=0; i<stonesChild3.Length; i++) {
-				stones2Child[i].gameObject.transform.localPosition=stonesChild3[i].gameObject.transform.localPosition;
+			for (int i=0; i<stones2ChildSaved.Length; i++) {
+				stones2Child[i].gameObject.transform.localPosition=stones2ChildSaved[i].gameObject.transform.localPosition;
 			}
 		}
 	}
