@@ -80,7 +80,7 @@ public class waterEffects : MonoBehaviour {
 					showParticleBool=false;
 					Invoke("showTireParticle",1f);
 					// The mud burst turns off after 15 s even if the bus is still inside.
-					Invoke("showMudSplash",15f);
+					Invoke("hideMudSplash",15f);
 					mudOnOff=false;
 				}
 
@@ -104,7 +104,7 @@ public class waterEffects : MonoBehaviour {
 					waterTireParticle1.SetActive (false);
 					waterTireParticle2.SetActive (false);
 					Invoke("showTireParticle",1f);
-				Invoke("showWaterSplash",15f);
+				Invoke("hideWaterSplash",15f);
 					waterOnOff=false;
 				}
 				
@@ -152,11 +152,11 @@ public class waterEffects : MonoBehaviour {
 	void showTireParticle(){
 		showParticleBool = true;
 	}
-	void showWaterSplash(){
+	void hideWaterSplash(){
 		print ("false");
 		waterParticle.SetActive (false);
 	}
-	void showMudSplash(){
+	void hideMudSplash(){
 		print ("false");
 		mudParticle.SetActive (false);
 	}
